@@ -1,0 +1,11 @@
+namespace ZenviVia.Crypto
+{
+    public enum SymmetricAlg
+    {
+        Aes,
+        DES,
+        RC2,
+        Rijndael,
+        TripleDES
+    };
+}
