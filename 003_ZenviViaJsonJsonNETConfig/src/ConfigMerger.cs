@@ -7,6 +7,42 @@ namespace ZenviVia.Json.JsonNETConfig
 	public static partial class ConfigMerger
 	{
 		/// <summary>
+		/// Merges two settings values where obj1 wins: objects merge name by name and deeper, lists
+		/// go through MergeConfigLists, and any other value of obj1 wins whatever obj2 holds. An
+		/// empty or missing side gives the other side's own instance, so with no user settings the
+		/// merged object is the default object itself and later assignments to it show.
+		/// </summary>
+		public static dynamic Merge(dynamic obj1, dynamic obj2, bool combineLists, bool distinctLists)
+		{
+			if (obj1 is ConfigObject && obj2 is ConfigObject)
+			{
+				if (obj1.Count == 0)
+				{
+					return obj2;
+				}
+				if (obj2.Count == 0)
+				{
+					return obj1;
+				}
+				ConfigObject merged = new ConfigObject();
+				foreach (string key in obj2.Keys)
+				{
+					merged[key] = obj2[key];
+				}
+				foreach (string key in obj1.Keys)
+				{
+					merged[key] = Merge(obj1[key], obj2[key], combineLists, distinctLists);
+				}
+				return merged;
+			}
+			if (obj1 is ConfigList || obj2 is ConfigList)
+			{
+				return MergeConfigLists(obj1, obj2, combineLists, distinctLists);
+			}
+			return obj1 ?? obj2;
+		}
+
+		/// <summary>
 		/// Merges two lists of one uniform element type. obj1 is always copied first; obj2 is
 		/// appended only when combineLists is set. Empty or null inputs return the other list as
 		/// is.

@@ -1,10 +1,12 @@
 using System;
 using ZenviVia.Crypto;
+using ZenviVia.Json.JsonNETConfig;
 
 namespace Example
 {
     /// <summary>
-    /// Short example of the libraries that run outside Windows: "crypto FILE [PHRASE]".
+    /// Short example of the libraries that run outside Windows: "crypto FILE [PHRASE]" and
+    /// "config DEFAULT.json USER.json".
     /// </summary>
     public static class Program
     {
@@ -15,7 +17,16 @@ namespace Example
                 return Crypto(args[1], args.Length > 2 ? args[2] : null);
             }
 
-            Console.Error.WriteLine("usage: Example.exe crypto FILE [PHRASE]");
+            if (args.Length == 3 && args[0] == "config")
+            {
+                Config config = new Config();
+                config.DefaultConfFilePath = args[1];
+                config.UserConfFilePath = args[2];
+                Console.WriteLine(config.Global.ToJsonString());
+                return 0;
+            }
+
+            Console.Error.WriteLine("usage: Example.exe crypto FILE [PHRASE] | config DEFAULT.json USER.json");
             return 2;
         }
 
