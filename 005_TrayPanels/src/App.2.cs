@@ -4,12 +4,9 @@ using System.Drawing;
 using System.Windows;
 using System.Windows.Controls;
 using System.Runtime.ExceptionServices;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using ZenviVia;
-using ZenviVia.Modules.Enc.AES;
-using ZenviVia.Modules.Json.JsonNETConfig;
 using TrayPanels.PluginContracts;
-using TrayPanels.Config;
 using IO = System.IO;
 using WPF = System.Windows;
 
@@ -35,6 +32,9 @@ namespace TrayPanels
 			// new Uri throws on a null or relative address, so a bad URL or UserButtonURL setting
 			// stops the window from being built.
 			panel.PanelURL = new Uri(ConfigApp.Global.Panels[indexValue].URL);
+			// The panel loads its page in the app's shared session, which NavigateURL also uses.
+			panel.webControl.WebSession = AppWebSession;
+			panel.webControl.Source = panel.PanelURL;
 			panel.UserButtonToolTip = ConfigApp.Global.Panels[indexValue].UserButtonName;
 			panel.UserButtonURL = new Uri(ConfigApp.Global.Panels[indexValue].UserButtonURL);
 			panel.UserButtonURLBackground = ConfigApp.Global.Panels[indexValue].NavigateBackground;

@@ -9,6 +9,7 @@ using System.Windows.Media.Animation;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using Awesomium.Core;
+using ZenviVia;
 using ZenviVia.Crypto;
 using ZenviVia.Wpf;
 using ZenviVia.Json.JsonNETConfig;
@@ -70,7 +71,7 @@ namespace TrayPanels
                     return;
                 }
 
-                this.cryptoSma = new CryptoSma(SymmetricAlg.Aes, AesKeySize.Bits128, AesBlockSize.Bits128);
+                this.cryptoSma = new CryptoSma(SymmetricAlg.Aes, AesKeySize.Bit128, AesBlockSize.Bit128);
 
                 if (CryptoHelper.IsPhraseProtected(this.securityFilePath))
                 {
@@ -220,7 +221,8 @@ namespace TrayPanels
                 InitializeWebSession();
                 InitializeWebProxyObject();
 
-                notifyIcon = (Hardcodet.Wpf.TaskbarNotification.TaskbarIcon)FindResource("NotifyIcon");
+                notifyIcon = (H.NotifyIcon.TaskbarIcon)FindResource("NotifyIcon");
+                notifyIcon.ForceCreate(false);
                 notifyIcon.Icon = Utils.GetNotifyIcon(ConfigTrayPanels.Global.ApplicationIcon);
                 notifyIcon.ToolTipText = this.AppName;
                 notifyIcon.Visibility = Visibility.Visible;

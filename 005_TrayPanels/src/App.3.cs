@@ -1,8 +1,7 @@
 using System.Windows;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using ZenviVia;
 using TrayPanels.PluginContracts;
-using ZenviVia.ApplicationConfig;
 
 namespace TrayPanels
 {

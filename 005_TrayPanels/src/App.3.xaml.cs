@@ -2,8 +2,7 @@ using System;
 using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Controls;
-using Hardcodet.Wpf.TaskbarNotification;
-using TrayPanels.Properties;
+using H.NotifyIcon;
 using ZenviVia;
 using ZenviVia.Wpf;
 using Microsoft.CSharp;
@@ -25,11 +24,12 @@ namespace TrayPanels
             {
                 notifyIcon.Dispose();
             }
-            if ((bool)ConfigApp.Global.AwesomiumClearCookiesOnExit)
+            // A start-up that aborted before the session was made has no settings to clear.
+            if (AppWebSession != null && (bool)ConfigApp.Global.AwesomiumClearCookiesOnExit)
             {
                 AppWebSession.ClearCookies();
             }
-            if ((bool)ConfigApp.Global.AwesomiumClearCacheOnExit)
+            if (AppWebSession != null && (bool)ConfigApp.Global.AwesomiumClearCacheOnExit)
             {
                 AppWebSession.ClearCache();
             }

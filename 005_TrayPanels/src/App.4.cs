@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shell;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using ZenviVia;
 using System.Collections.Concurrent;
 using TrayPanels.PluginContracts;

@@ -4,12 +4,11 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition.Primitives;
 using System.Windows.Controls.Primitives;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using ZenviVia.Json.JsonNETConfig;
 using Awesomium.Core;
 using System.Windows.Shell;
 using System.Media;
-using TrayPanels.Properties;
 
 namespace TrayPanels
 {
@@ -18,8 +17,6 @@ namespace TrayPanels
 	/// </summary>
 	public partial class App : System.Windows.Application
 	{
-		private double minPanelWidth;
-
 		/// <summary>
 		/// Any WidthType other than "px" or "%" leaves the panel at full screen width.
 		/// </summary>

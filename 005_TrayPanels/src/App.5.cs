@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Threading;
 
 using ZenviVia.Json.JsonNETConfig;
-using ZenviVia.RPCObject;
 
 using TrayPanels.PluginContracts;
 using System.Collections;
@@ -14,12 +13,6 @@ namespace TrayPanels
 {
     public partial class App : Application
     {
-        public IWebProxy WebProxyObject { get; set; }
-
-        private Dictionary<string, IPluginNotifier> dicPluginsNotifier;
-        private Config configPlugins;
-        private string pluginsDir;
-
         private void InitializePlugins()
         {
             if ( !Directory.Exists ( this.pluginsDir ) )

@@ -13,6 +13,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using TrayPanels.PluginContracts;
+using ZenviVia;
 using Application = System.Windows.Application;
 
 namespace TrayPanels
@@ -117,8 +118,8 @@ namespace TrayPanels
                 InitializePanels();
 
                 // Re-init notify icon
-                notifyIcon.Icon = Utils.GetNotifyIcon(TrayPanels.ConfigTrayPanels.Global.ApplicationIcon);
-                AppBitmapIcon = Utils.GetIconFile(TrayPanels.ConfigTrayPanels.Global.ApplicationIcon);
+                notifyIcon.Icon = Utils.GetNotifyIcon(ConfigTrayPanels.Global.ApplicationIcon);
+                AppBitmapIcon = Utils.GetIconFile(ConfigTrayPanels.Global.ApplicationIcon);
                 notifyIcon.ToolTipText = AppName;
             });
         }
@@ -371,7 +372,7 @@ namespace TrayPanels
         {
             bool notDuplicate;
             var ident = ZenviVia.Crypto.CryptoHelper.ComputeHashToHexStr(sys::AppDomain.CurrentDomain.BaseDirectory +
-                "\\PasswordProtect");
+                "\\PasswordProtect", ZenviVia.Crypto.HashAlg.SHA256);
 
             // The named mutex keyed by a hash of the install folder allows only one password
             // dialog across processes from the same folder; a second request does nothing while
@@ -399,7 +400,7 @@ namespace TrayPanels
         {
             bool notDuplicate;
             var ident = ZenviVia.Crypto.CryptoHelper.ComputeHashToHexStr(sys::AppDomain.CurrentDomain.BaseDirectory +
-                "\\SetProxyCredentials");
+                "\\SetProxyCredentials", ZenviVia.Crypto.HashAlg.SHA256);
 
             // Same single-dialog rule as PasswordProtect, with its own mutex name.
             using (new Mutex(true, ident, out notDuplicate))

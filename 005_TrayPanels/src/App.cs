@@ -4,7 +4,7 @@ using ZenviVia;
 using System.Windows.Threading;
 using System.Windows.Controls;
 using TrayPanels.PluginContracts;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using Awesomium.Core;
 using Awesomium.Windows.Controls;
 using ZenviVia.Crypto;

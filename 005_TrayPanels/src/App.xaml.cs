@@ -1,8 +1,7 @@
 #pragma warning disable SA1633
 #pragma warning disable SA1649
 using Awesomium.Windows.Controls;
-using Hardcodet.Wpf.TaskbarNotification;
-using ZenviVia.CommandLineParser;
+using H.NotifyIcon;
 using ZenviVia.Crypto;
 using ZenviVia.Json.JsonNETConfig;
 using ZenviVia.Wpf;

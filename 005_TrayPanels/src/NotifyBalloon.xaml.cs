@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows;
 
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 
 namespace TrayPanels
 {

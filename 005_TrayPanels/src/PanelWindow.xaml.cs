@@ -1,6 +1,7 @@
 using Awesomium.Core;
 using Awesomium.Windows.Controls;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
+using ZenviVia;
 using ZenviVia.Crypto;
 using ZenviVia.Wpf;
 using System;
