@@ -6,20 +6,8 @@ using ZenviVia.Json.JsonNETConfig;
 
 namespace TrayPanels.Tests
 {
-    public class ConfigTests : IDisposable
+    public class ConfigTests : TempFolder
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-
-        public ConfigTests()
-        {
-            Directory.CreateDirectory(dir);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(dir, true);
-        }
-
         private string Write(string name, string json)
         {
             string path = Path.Combine(dir, name);

@@ -6,20 +6,8 @@ using ZenviVia.Crypto;
 
 namespace TrayPanels.Tests
 {
-    public class CryptoHelperTests : IDisposable
+    public class CryptoHelperTests : TempFolder
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-
-        public CryptoHelperTests()
-        {
-            Directory.CreateDirectory(dir);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(dir, true);
-        }
-
         private static void NoProgress(int min, long max, long value)
         {
         }

@@ -91,9 +91,10 @@ namespace TrayPanels
         private System.Windows.Forms.Screen[] screens;
 
         /// <summary>
-        /// The list of plugin's with direct access to the tray.
+        /// The list of plugin's with direct access to the tray. It starts empty, since the proxy
+        /// updates walk it even when no plugins folder exists.
         /// </summary>
-        private Dictionary<string, IPluginNotifier> dicPluginsNotifier;
+        private Dictionary<string, IPluginNotifier> dicPluginsNotifier = new Dictionary<string, IPluginNotifier>();
 
         /// <summary>
         /// Path for the file with the requested security.
