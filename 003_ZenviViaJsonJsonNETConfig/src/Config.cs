@@ -65,7 +65,8 @@ namespace ZenviVia.Json.JsonNETConfig
 		}
 
 		/// <summary>
-		/// Loads User from this file, empty when it is absent, and watches it from then on.
+		/// Loads User from this file, empty when it is absent, and watches it from then on; its
+		/// folder is created here, so CreateUserConfigFromDefault can write the file at once.
 		/// </summary>
 		public string UserConfFilePath
 		{
@@ -88,7 +89,6 @@ namespace ZenviVia.Json.JsonNETConfig
 
 		public void CreateUserConfigFromDefault()
 		{
-			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(UserConfFilePath)));
 			File.WriteAllText(UserConfFilePath, Default.ToJsonString());
 		}
 
