@@ -159,7 +159,11 @@ namespace ZenviVia.Json.JsonNETConfig
 		{
 			if (path == null || !File.Exists(path))
 				return new ConfigObject();
-			return ParseConfig(File.ReadAllText(path));
+			// Shared for writing and deleting, so a reload never blocks the program's own save.
+			using (StreamReader reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
+			{
+				return ParseConfig(reader.ReadToEnd());
+			}
 		}
 
 		private static ConfigObject ParseConfig(string json)
