@@ -32,11 +32,15 @@ namespace OAuth2
         }
 
         /// <summary>
-        /// The window has no system title bar, so this bar is the only way to drag it.
+        /// The window has no system title bar, so this bar is the only way to drag it. DragMove
+        /// needs the left button down, so other buttons do nothing.
         /// </summary>
         private void GrdTitleBar_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            DragMove();
+            if (e.LeftButton == MouseButtonState.Pressed)
+            {
+                DragMove();
+            }
         }
 
         private void TxtAccessCode_TextChanged(object sender, TextChangedEventArgs e)
