@@ -348,7 +348,7 @@ namespace ZenviVia.Crypto
 
                             for (cnk = 0; cnk < bytesChunks; cnk++)
                             {
-                                bytesRead = cryptoReader.Read(buffer, 0, buffer.Length); // reading chunk
+                                bytesRead = ReadFull(cryptoReader, buffer, buffer.Length); // reading chunk
 
                                 // in this block, the decryption gets written to the output file, and also to the tracker stream for checking the integrity of the output file at the end of the writing phase
                                 fsOutput.Write(buffer, 0, bytesRead);
@@ -362,7 +362,7 @@ namespace ZenviVia.Crypto
                             
                             if (bytesRemaining > 0)
                             {
-                                bytesRead = cryptoReader.Read(buffer, 0, (int)bytesRemaining);
+                                bytesRead = ReadFull(cryptoReader, buffer, (int)bytesRemaining);
 
                                 fsOutput.Write(buffer, 0, bytesRead);
                                 cryptoTracker.Write(buffer, 0, bytesRead);
@@ -378,7 +378,7 @@ namespace ZenviVia.Crypto
 
                             byte[] hashNow = hashing.Hash;
                             byte[] hashFile = new byte[(hashing.HashSize / 8)];
-                            bytesRead = cryptoReader.Read(hashFile, 0, hashFile.Length);
+                            bytesRead = ReadFull(cryptoReader, hashFile, hashFile.Length);
 
                             if ((hashFile.Length != bytesRead) || (!CheckByteArrays(hashFile, hashNow)))
                                 throw new CryptoHelperException("Hash values do not match.");
@@ -456,7 +456,7 @@ namespace ZenviVia.Crypto
 
                         for (cnk = 0; cnk < bytesChunks; cnk++)
                         {
-                            bytesRead = cryptoReader.Read(buffer, 0, buffer.Length); // reading chunk
+                            bytesRead = ReadFull(cryptoReader, buffer, buffer.Length); // reading chunk
 
                             outFile.Write(buffer, 0, bytesRead);
                             cryptoTracker.Write(buffer, 0, bytesRead);
@@ -469,7 +469,7 @@ namespace ZenviVia.Crypto
 
                         if (bytesRemaining > 0)
                         {
-                            bytesRead = cryptoReader.Read(buffer, 0, (int)bytesRemaining);
+                            bytesRead = ReadFull(cryptoReader, buffer, (int)bytesRemaining);
 
                             outFile.Write(buffer, 0, bytesRead);
                             cryptoTracker.Write(buffer, 0, bytesRead);
@@ -487,7 +487,7 @@ namespace ZenviVia.Crypto
 
                         byte[] hashNow = hashing.Hash;
                         byte[] hashFile = new byte[(hashing.HashSize / 8)];
-                        bytesRead = cryptoReader.Read(hashFile, 0, hashFile.Length);
+                        bytesRead = ReadFull(cryptoReader, hashFile, hashFile.Length);
                         if ((hashFile.Length != bytesRead) || (!CheckByteArrays(hashFile, hashNow)))
                             throw new CryptoHelperException("Hash values do not match.");
                     }
@@ -562,7 +562,7 @@ namespace ZenviVia.Crypto
                 {
                     using (CryptoStream crypto = new CryptoStream(memory, decryptor, CryptoStreamMode.Read))
                     {
-                        bytesRead = crypto.Read(plainData, 0, plainData.Length);
+                        bytesRead = ReadFull(crypto, plainData, plainData.Length);
                     }
                 }
 
@@ -600,6 +600,16 @@ namespace ZenviVia.Crypto
                 rng.GetNonZeroBytes(randomBytes);
             }
             return randomBytes;
+        }
+
+        // A single Read may return fewer bytes than asked; this reads until count bytes are in or the stream ends
+        internal static int ReadFull(Stream stream, byte[] buffer, int count)
+        {
+            int total = 0;
+            int bytesRead;
+            while ((total < count) && ((bytesRead = stream.Read(buffer, total, count - total)) != 0))
+                total += bytesRead;
+            return total;
         }
 
         // Generates the salt used for deriving a key from a phrase
