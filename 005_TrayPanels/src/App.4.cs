@@ -64,15 +64,14 @@ namespace TrayPanels
                     break;
             }
 
-            // Anything left of or above the origin is reset as well, so a screen with negative
-            // coordinates places the panel at 0. The bound is the virtual screen size, not its far
-            // edge.
-            if (position.X < 0 || position.X > SystemParameters.VirtualScreenWidth)
+            // A position outside the virtual screen, which spans every monitor and starts left of or
+            // above the origin when a monitor lies there, is reset to 0.
+            if (position.X < SystemParameters.VirtualScreenLeft || position.X > SystemParameters.VirtualScreenLeft + SystemParameters.VirtualScreenWidth)
             {
                 position.X = 0;
             }
 
-            if (position.Y < 0 || position.Y > SystemParameters.VirtualScreenHeight)
+            if (position.Y < SystemParameters.VirtualScreenTop || position.Y > SystemParameters.VirtualScreenTop + SystemParameters.VirtualScreenHeight)
             {
                 position.Y = 0;
             }

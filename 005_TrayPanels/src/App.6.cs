@@ -201,14 +201,14 @@ namespace TrayPanels
                 // rebuilt whenever AppCryptoParameters changes.
                 chipperPhrase = ZenviVia.Crypto.CryptoHelper.EncryptString(phrase, AppCryptoParameters);
 
-                // A file without salt or IV is rewritten at once so the parameters just built are
-                // stored for the next start.
-                if (string.IsNullOrEmpty(salt) || string.IsNullOrEmpty(IV))
-                { SaveSecuritySettings(); }
-
                 ProxyUsername = (string)dic["ProxyUsername"];
                 ProxyPassword = (string)dic["ProxyPassword"];
                 ProxyDomain = (string)dic["ProxyDomain"];
+
+                // A file without salt or IV is rewritten at once, after the proxy fields are read, so
+                // the parameters just built are stored for the next start along with them.
+                if (string.IsNullOrEmpty(salt) || string.IsNullOrEmpty(IV))
+                { SaveSecuritySettings(); }
 
                 return true;
             }

@@ -174,7 +174,7 @@ namespace TrayPanels
 		}
 
 		private App currentApp = Application.Current as App;
-		private bool webControlIsLoading = false;
+		private volatile bool webControlIsLoading = false;
 		private bool proxyRequestFired = false;
 
 		public PanelWindow()
@@ -460,7 +460,7 @@ namespace TrayPanels
 
 		/// <summary>
 		/// The view is 300 by 300 and not shown; its popups are cancelled. It shares the panel's
-		/// session, so the panel reload sees its cookies.
+		/// session, so the panel reload sees its cookies, and is disposed once its page has loaded.
 		/// </summary>
 		private void NavigateURL(Uri url)
 		{
@@ -472,6 +472,7 @@ namespace TrayPanels
 					return;
 				}
 				webControl.Reload(true);
+				WebCore.QueueWork(view.Dispose);
 			};
 			view.Source = url;
 		}
@@ -492,7 +493,8 @@ namespace TrayPanels
 						while (webControlIsLoading)
 						{
 							Thread.Sleep(100);
-							WebCore.Update();
+							// The web core may only be driven from the panel's own thread.
+							Dispatcher.Invoke(WebCore.Update);
 						}
 						// Waits 10 seconds after loading ends before flushing, so the newly loaded
 						// page settles first.

@@ -97,7 +97,7 @@ namespace Awesomium.Core
     /// <summary>
     /// An off-screen view; setting Source completes the main-frame load at once.
     /// </summary>
-    public class WebView
+    public class WebView : IDisposable
     {
         private Uri source;
 
@@ -120,6 +120,10 @@ namespace Awesomium.Core
                 if (LoadingFrameComplete != null)
                     LoadingFrameComplete(this, new FrameEventArgs { IsMainFrame = true });
             }
+        }
+
+        public void Dispose()
+        {
         }
     }
 
