@@ -1,5 +1,5 @@
 using System;
-using sys = System;
+using System.Net;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -25,10 +25,10 @@ namespace TrayPanels
     {
         #region Private Fields
 
-        private string pluginsDir = sys::AppDomain.CurrentDomain.BaseDirectory + @"plugins";
-        private string awesomiumDir = sys::AppDomain.CurrentDomain.BaseDirectory + @"userdata\awesomium";
-        private string cookiesFilePath = sys::AppDomain.CurrentDomain.BaseDirectory + @"userdata\awesomium\Cookies";
-        private string cookiesProtectedFilePath = sys::AppDomain.CurrentDomain.BaseDirectory + @"userdata\awesomium\Cookies_protected";
+        private string pluginsDir = AppDomain.CurrentDomain.BaseDirectory + @"plugins";
+        private string awesomiumDir = AppDomain.CurrentDomain.BaseDirectory + @"userdata\awesomium";
+        private string cookiesFilePath = AppDomain.CurrentDomain.BaseDirectory + @"userdata\awesomium\Cookies";
+        private string cookiesProtectedFilePath = AppDomain.CurrentDomain.BaseDirectory + @"userdata\awesomium\Cookies_protected";
 
         #endregion
 
@@ -139,9 +139,9 @@ namespace TrayPanels
 
         private void FillCoreInfo()
         {
-            var assem = sys::Reflection.Assembly.GetExecutingAssembly();
-            var assemblyTitleAttribute = (sys::Reflection.AssemblyTitleAttribute)assem.GetCustomAttributes(typeof(sys::Reflection.AssemblyTitleAttribute), false)[0];
-            var assemblyCopyrightAttribute = (sys::Reflection.AssemblyCopyrightAttribute)assem.GetCustomAttributes(typeof(sys::Reflection.AssemblyCopyrightAttribute), false)[0];
+            var assem = Assembly.GetExecutingAssembly();
+            var assemblyTitleAttribute = (AssemblyTitleAttribute)assem.GetCustomAttributes(typeof(AssemblyTitleAttribute), false)[0];
+            var assemblyCopyrightAttribute = (AssemblyCopyrightAttribute)assem.GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false)[0];
             
             // Reading a core
             CoreTitle = assemblyTitleAttribute.Title;
@@ -173,9 +173,8 @@ namespace TrayPanels
             try
             {
                 var mem = new MemoryStream();
-                ZenviVia.Crypto.CryptoProgressCallBack func = Callback;
 
-                ZenviVia.Crypto.CryptoHelper.DecryptFile(securityFilePath, ref mem, phrase, cryptoSma, func);
+                ZenviVia.Crypto.CryptoHelper.DecryptFile(securityFilePath, ref mem, phrase, cryptoSma, Callback);
 
                 string strJSON;
                 using (var reader = new StreamReader(mem))
@@ -243,10 +242,9 @@ namespace TrayPanels
                         // its start rather than from the end.
                         mem.Seek(0, SeekOrigin.Begin);
 
-                        ZenviVia.Crypto.CryptoProgressCallBack func = Callback;
                         ZenviVia.Crypto.CryptoHelper.EncryptFile(mem, securityFilePath,
                             ZenviVia.Crypto.CryptoHelper.DecryptString(chipperPhrase,
-                            AppCryptoParameters), cryptoSma, func);
+                            AppCryptoParameters), cryptoSma, Callback);
                     }
                 }
 
@@ -293,9 +291,8 @@ namespace TrayPanels
                 // only after encryption succeeds, because any exception skips the delete.
                 if (File.Exists(cookiesFilePath) && AppCryptoParameters.IsProtected)
                 {
-                    ZenviVia.Crypto.CryptoProgressCallBack func = Callback;
                     ZenviVia.Crypto.CryptoHelper.EncryptFile(cookiesFilePath, cookiesProtectedFilePath,
-                        ZenviVia.Crypto.CryptoHelper.DecryptString(chipperPhrase, AppCryptoParameters), cryptoSma, func);
+                        ZenviVia.Crypto.CryptoHelper.DecryptString(chipperPhrase, AppCryptoParameters), cryptoSma, Callback);
                     File.Delete(cookiesFilePath);
                 }
             }
@@ -312,9 +309,8 @@ namespace TrayPanels
                 // plain file until EncryptCookies overwrites it.
                 if (File.Exists(cookiesProtectedFilePath) && AppCryptoParameters.IsProtected)
                 {
-                    ZenviVia.Crypto.CryptoProgressCallBack func = Callback;
                     ZenviVia.Crypto.CryptoHelper.DecryptFile(cookiesProtectedFilePath, cookiesFilePath,
-                        ZenviVia.Crypto.CryptoHelper.DecryptString(chipperPhrase, AppCryptoParameters), cryptoSma, func);
+                        ZenviVia.Crypto.CryptoHelper.DecryptString(chipperPhrase, AppCryptoParameters), cryptoSma, Callback);
                 }
             }
             catch (Exception)
@@ -345,19 +341,19 @@ namespace TrayPanels
             switch ((string)ConfigApp.Global.ProxyConfig)
             {
                 case "none":
-                    WebProxyObject = new sys::Net.WebProxy();
+                    WebProxyObject = new WebProxy();
                     break;
                 case "auto":
-                    WebProxyObject = sys::Net.WebRequest.GetSystemWebProxy();
+                    WebProxyObject = WebRequest.GetSystemWebProxy();
                     break;
                 default:
-                    WebProxyObject = new sys::Net.WebProxy((string)ConfigApp.Global.ProxyConfig);
+                    WebProxyObject = new WebProxy((string)ConfigApp.Global.ProxyConfig);
 
                     // Credentials are attached only to an explicit proxy address, never to the
                     // system proxy.
                     if (ConfigApp.Global.ProxyUseAuth == true)
                     {
-                        WebProxyObject.Credentials = new sys::Net.NetworkCredential(ProxyUsername,
+                        WebProxyObject.Credentials = new NetworkCredential(ProxyUsername,
                             ZenviVia.Crypto.CryptoHelper.DecryptString(ProxyPassword, AppCryptoParameters), ProxyDomain);
                     }
                     break;
@@ -371,7 +367,7 @@ namespace TrayPanels
         internal void PasswordProtect()
         {
             bool notDuplicate;
-            var ident = ZenviVia.Crypto.CryptoHelper.ComputeHashToHexStr(sys::AppDomain.CurrentDomain.BaseDirectory +
+            var ident = ZenviVia.Crypto.CryptoHelper.ComputeHashToHexStr(AppDomain.CurrentDomain.BaseDirectory +
                 "\\PasswordProtect", ZenviVia.Crypto.HashAlg.SHA256);
 
             // The named mutex keyed by a hash of the install folder allows only one password
@@ -399,7 +395,7 @@ namespace TrayPanels
         internal void SetProxyCredentials()
         {
             bool notDuplicate;
-            var ident = ZenviVia.Crypto.CryptoHelper.ComputeHashToHexStr(sys::AppDomain.CurrentDomain.BaseDirectory +
+            var ident = ZenviVia.Crypto.CryptoHelper.ComputeHashToHexStr(AppDomain.CurrentDomain.BaseDirectory +
                 "\\SetProxyCredentials", ZenviVia.Crypto.HashAlg.SHA256);
 
             // Same single-dialog rule as PasswordProtect, with its own mutex name.
