@@ -57,11 +57,11 @@ namespace ZenviVia.Json.JsonNETConfig
 			// The returned list is the caller's own instance, not a copy.
 			if ((obj1 == null || obj1.Count == 0) && obj2 is ConfigList)
 			{
-				return (ConfigList)obj2;
+				return obj2;
 			}
 			if ((obj2 == null || obj2.Count == 0) && obj1 is ConfigList)
 			{
-				return (ConfigList)obj1;
+				return obj1;
 			}
 			if (obj1.GetType() != obj2.GetType())
 			{
@@ -82,9 +82,9 @@ namespace ZenviVia.Json.JsonNETConfig
 			}
 			if (combineLists)
 			{
-				foreach (dynamic item2 in obj2)
+				foreach (dynamic item in obj2)
 				{
-					merged.Add(item2);
+					merged.Add(item);
 				}
 			}
 			if (distinctLists)
@@ -95,31 +95,31 @@ namespace ZenviVia.Json.JsonNETConfig
 				// duplicate.
 				if (merged[0] is DynamicObject)
 				{
-					List<string> list = new List<string>();
-					foreach (dynamic item3 in merged)
+					List<string> texts = new List<string>();
+					foreach (dynamic item in merged)
 					{
-						string text = item3.ToJsonString(Formatting.None);
+						string text = item.ToJsonString(Formatting.None);
 						// The first occurrence wins and order is kept.
-						if (!list.Contains(text))
+						if (!texts.Contains(text))
 						{
-							distinct.Add(item3);
-							list.Add(text);
+							distinct.Add(item);
+							texts.Add(text);
 						}
 					}
 				}
 				else
 				{
-					foreach (dynamic item4 in merged)
+					foreach (dynamic item in merged)
 					{
-						if (distinct.Contains(item4) == false)
+						if (distinct.Contains(item) == false)
 						{
-							distinct.Add(item4);
+							distinct.Add(item);
 						}
 					}
 				}
-				return (ConfigList)distinct;
+				return distinct;
 			}
-			return (ConfigList)merged;
+			return merged;
 		}
 	}
 }
