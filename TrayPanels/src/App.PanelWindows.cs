@@ -16,7 +16,7 @@ namespace TrayPanels
         /// </summary>
         public bool CloseAllPanels()
         {
-            var closeApp = false;
+            var anyPanelClosed = false;
             if (ListPanelsWindows.Count > 0)
             {
                 for (var i = 0; i < ListPanelsWindows.Count; i++)
@@ -25,12 +25,12 @@ namespace TrayPanels
                     {
                         ListPanelsWindows[i].Close();
                         ListPanelsWindows[i] = null;
-                        closeApp = true;
+                        anyPanelClosed = true;
                     }
                 }
             }
 
-            return closeApp;
+            return anyPanelClosed;
         }
 
         double GetPanelHeight(int panelIndex, System.Drawing.Rectangle screen)

@@ -198,7 +198,7 @@ namespace TrayPanels
                 // The phrase is kept only in encrypted form under the current parameters;
                 // SaveSecuritySettings and the cookie methods decrypt it again, so it must be
                 // rebuilt whenever AppCryptoParameters changes.
-                chipperPhrase = ZenviVia.Crypto.CryptoHelper.EncryptString(phrase, AppCryptoParameters);
+                cipherPhrase = ZenviVia.Crypto.CryptoHelper.EncryptString(phrase, AppCryptoParameters);
 
                 ProxyUsername = (string)dic["ProxyUsername"];
                 ProxyPassword = (string)dic["ProxyPassword"];
@@ -243,7 +243,7 @@ namespace TrayPanels
                         mem.Seek(0, SeekOrigin.Begin);
 
                         ZenviVia.Crypto.CryptoHelper.EncryptFile(mem, securityFilePath,
-                            ZenviVia.Crypto.CryptoHelper.DecryptString(chipperPhrase,
+                            ZenviVia.Crypto.CryptoHelper.DecryptString(cipherPhrase,
                             AppCryptoParameters), cryptoSma, Callback);
                     }
                 }
@@ -272,7 +272,7 @@ namespace TrayPanels
             
             // The phrase is re-encrypted under the new parameters for the same reason as in
             // ReadSecuritySettings.
-            chipperPhrase = ZenviVia.Crypto.CryptoHelper.EncryptString(phrase, newParams);
+            cipherPhrase = ZenviVia.Crypto.CryptoHelper.EncryptString(phrase, newParams);
             
             AppCryptoParameters = newParams;
             
@@ -292,7 +292,7 @@ namespace TrayPanels
                 if (File.Exists(cookiesFilePath) && AppCryptoParameters.IsProtected)
                 {
                     ZenviVia.Crypto.CryptoHelper.EncryptFile(cookiesFilePath, cookiesProtectedFilePath,
-                        ZenviVia.Crypto.CryptoHelper.DecryptString(chipperPhrase, AppCryptoParameters), cryptoSma, Callback);
+                        ZenviVia.Crypto.CryptoHelper.DecryptString(cipherPhrase, AppCryptoParameters), cryptoSma, Callback);
                     File.Delete(cookiesFilePath);
                 }
             }
@@ -310,7 +310,7 @@ namespace TrayPanels
                 if (File.Exists(cookiesProtectedFilePath) && AppCryptoParameters.IsProtected)
                 {
                     ZenviVia.Crypto.CryptoHelper.DecryptFile(cookiesProtectedFilePath, cookiesFilePath,
-                        ZenviVia.Crypto.CryptoHelper.DecryptString(chipperPhrase, AppCryptoParameters), cryptoSma, Callback);
+                        ZenviVia.Crypto.CryptoHelper.DecryptString(cipherPhrase, AppCryptoParameters), cryptoSma, Callback);
                 }
             }
             catch (Exception)

@@ -104,7 +104,7 @@ namespace TrayPanels
         /// <summary>
         /// The cypher phrase used to encrypt and decrypt data during program's run.
         /// </summary>
-        private string chipperPhrase;
+        private string cipherPhrase;
 
         /// <summary>
         /// Object used for cryptography requests, such as encryption and decryption.

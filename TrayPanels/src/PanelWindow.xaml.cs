@@ -317,7 +317,7 @@ namespace TrayPanels
 		/// A system maximize is turned back to Normal and replaced by the custom maximize, which
 		/// respects WorkingScreen and keeps the lock behaviour.
 		/// </summary>
-		private void wndPanelWindowl_StateChanged(object sender, EventArgs e)
+		private void wndPanelWindow_StateChanged(object sender, EventArgs e)
 		{
 			if (WindowState == WindowState.Maximized)
 			{
