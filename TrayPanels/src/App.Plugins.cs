@@ -18,7 +18,7 @@ namespace TrayPanels
             if ( !Directory.Exists ( this.pluginsDir ) )
                 return;
 
-            if ( ( configPlugins.Global as dynamic ).EnablePlugins == false )
+            if ( configPlugins.Global.EnablePlugins == false )
                 return;
 
             // Clears the existing map so plugins from an earlier load are not kept.
@@ -30,7 +30,7 @@ namespace TrayPanels
             // Keeps the first on/off value found for each plugin name; later duplicates in the
             // user config are ignored.
             Dictionary<string, bool> dicPlugin = new Dictionary<string, bool> ( );
-            if ( ( configPlugins.User as dynamic ).Plugins.Count > 0 ) {
+            if ( configPlugins.User.Plugins.Count > 0 ) {
                 foreach ( dynamic item in configPlugins.User.Plugins ) {
                     List<string> strKey = new List<string> ( item.Keys );
                     if ( strKey.Count > 0 && !dicPlugin.ContainsKey ( strKey [ 0 ] ) )

@@ -132,7 +132,7 @@ namespace TrayPanels
                 {
                     WPFMessageBox.Show
                     (
-                        string.Format("Couldn't find the default config file.\n\nAborting...", ConfigApp.DefaultConfFilePath),
+                        "Couldn't find the default config file.\n\nAborting...",
                         this.AppName,
                         ConfigApp.DefaultConfFilePath,
                         MessageBoxButton.OK,

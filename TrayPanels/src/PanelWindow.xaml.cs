@@ -228,7 +228,7 @@ namespace TrayPanels
 		private void btnReload_Click(object sender, RoutedEventArgs e)
 		{
 			webControl.Reload(true);
-			Thread thrdFlushMemory = new Thread(new ThreadStart(FlushMemory));
+			Thread thrdFlushMemory = new Thread(FlushMemory);
 			thrdFlushMemory.SetApartmentState(ApartmentState.STA);
 			thrdFlushMemory.Start();
 		}
@@ -337,7 +337,7 @@ namespace TrayPanels
 			if (e.Key == Key.F1)
 			{
 				System.Windows.Forms.Screen currentScreen = System.Windows.Forms.Screen.FromHandle(new WindowInteropHelper(this).Handle);
-				String panelInfo = String.Format("Display:\t{0}\n", Utils.GetScreenNumber(currentScreen).ToString());
+				String panelInfo = String.Format("Display:\t{0}\n", Utils.GetScreenNumber(currentScreen));
 				panelInfo += String.Format("Width: {0}px\n", this.Width);
 				panelInfo += String.Format("Height: {0}px\n", this.Height);
 				panelInfo += String.Format("PositionX: {0}px\n", this.Left);

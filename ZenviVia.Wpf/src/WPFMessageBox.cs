@@ -61,7 +61,6 @@ namespace ZenviVia.Wpf
             // plain message text stays in messageBoxText.
             WPFMessageBoxWindow wpfMessageBoxWindow = new WPFMessageBoxWindow(messageBoxText, caption, details);
             SetColors(ref wpfMessageBoxWindow);
-            SetColors(ref wpfMessageBoxWindow);
             wpfMessageBoxWindow.ShowDialog();
             return wpfMessageBoxWindow.Result;
         }
