@@ -301,9 +301,9 @@ namespace ZenviVia.Crypto
 
                     CryptoParameters decryptParams = new CryptoParameters(cryptoSma);
 
-                    byte[] salt = new byte[8];
+                    byte[] salt = new byte[SaltSize];
 
-                    fsInput.Read(salt, 0, 8);
+                    fsInput.Read(salt, 0, SaltSize);
 
                     fsInput.Read(protectionTag, 0, 8);
 
@@ -420,9 +420,9 @@ namespace ZenviVia.Crypto
 
                 CryptoParameters decryptParams = new CryptoParameters(cryptoSma);
 
-                byte[] salt = new byte[8];
+                byte[] salt = new byte[SaltSize];
 
-                fsInput.Read(salt, 0, 8);
+                fsInput.Read(salt, 0, SaltSize);
 
                 fsInput.Read(protectionTag, 0, 8);
 
@@ -581,7 +581,7 @@ namespace ZenviVia.Crypto
             using (FileStream fsInput = File.OpenRead(filePath))
             {
                 byte[] protectionTag = new byte[8];
-                fsInput.Seek(8, SeekOrigin.Begin);
+                fsInput.Seek(SaltSize, SeekOrigin.Begin);
                 fsInput.Read(protectionTag, 0, 8);
 
                 if (BitConverter.ToUInt64(protectionTag, 0) == ProtectedTag)
