@@ -29,6 +29,9 @@ namespace TrayPanels
             get { return (string)GetValue(BalloonTitleProperty); }
             set { SetValue(BalloonTitleProperty, value); }
         }
+        // Bindings and XAML call SetValue directly and skip this setter, so the image only
+        // appears when set from code. Null is ignored: the image stays as it was, hidden or
+        // showing the earlier value.
         public ImageSource BalloonImage
         {
             get { return (ImageSource)GetValue(BalloonImageProperty); }
@@ -59,9 +62,6 @@ namespace TrayPanels
         /// </summary>
         private void OnBalloonClosing(object sender, RoutedEventArgs e)
         {
-            // Bindings and XAML call SetValue directly and skip this setter, so the image only
-            // appears when set from code. Null is ignored: the image stays as it was, hidden or
-            // showing the earlier value.
             e.Handled = true; //suppresses system close animation
             isClosing = true; //flags control as about to close
         }
