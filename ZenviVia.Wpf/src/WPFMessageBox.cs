@@ -267,7 +267,7 @@ namespace ZenviVia.Wpf
         }
 
         /// <summary>
-        /// ShowDialog a WPFMessageBox with a given ImageSource
+        /// Shows a WPFMessageBox with a given ImageSource.
         /// </summary>
         /// <param name="messageBoxText">The messagebox text.</param>
         /// <param name="caption">The caption.</param>
@@ -285,7 +285,7 @@ namespace ZenviVia.Wpf
         }
 
         /// <summary>
-        /// ShowDialog a WPFMessageBox with a given ImageSource
+        /// Shows a WPFMessageBox with a given ImageSource.
         /// </summary>
         /// <param name="messageBoxText">The messagebox text.</param>
         /// <param name="caption">The caption.</param>
@@ -302,7 +302,7 @@ namespace ZenviVia.Wpf
         }
 
         /// <summary>
-        /// ShowDialog a WPFMessageBox with a given ImageSource
+        /// Shows a WPFMessageBox with a given ImageSource.
         /// </summary>
         /// <param name="owner">The owner.</param>
         /// <param name="messageBoxText">The messagebox text.</param>
@@ -320,7 +320,7 @@ namespace ZenviVia.Wpf
         }
 
         /// <summary>
-        /// ShowDialog a WPFMessageBox with a given ImageSource
+        /// Shows a WPFMessageBox with a given ImageSource.
         /// </summary>
         /// <param name="owner">The owner.</param>
         /// <param name="messageBoxText">The messagebox text.</param>
@@ -341,7 +341,7 @@ namespace ZenviVia.Wpf
         }
 
         /// <summary>
-        /// ShowDialog a WPFMessageBox with a given ImageSource
+        /// Shows a WPFMessageBox with a given ImageSource.
         /// </summary>
         /// <param name="messageBoxText">The messagebox text.</param>
         /// <param name="caption">The caption.</param>
@@ -357,7 +357,7 @@ namespace ZenviVia.Wpf
         }
 
         /// <summary>
-        /// ShowDialog a WPFMessageBox with a given ImageSource
+        /// Shows a WPFMessageBox with a given ImageSource.
         /// </summary>
         /// <param name="messageBoxText">The messagebox text.</param>
         /// <param name="caption">The caption.</param>
@@ -373,7 +373,7 @@ namespace ZenviVia.Wpf
         }
 
         /// <summary>
-        /// ShowDialog a WPFMessageBox with a given ImageSource
+        /// Shows a WPFMessageBox with a given ImageSource.
         /// </summary>
         /// <param name="owner">The owner.</param>
         /// <param name="messageBoxText">The messagebox text.</param>
@@ -390,7 +390,7 @@ namespace ZenviVia.Wpf
         }
 
         /// <summary>
-        /// ShowDialog a WPFMessageBox with a given ImageSource
+        /// Shows a WPFMessageBox with a given ImageSource.
         /// </summary>
         /// <param name="owner">The owner.</param>
         /// <param name="messageBoxText">The messagebox text.</param>
